@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Messages
+{
+    /// <summary>
+    /// Sent once for each death by PlayerDeath.Kill.
+    /// </summary>
+    public class PlayerDiedMessage
+    {
+    }
+}
