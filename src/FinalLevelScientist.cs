@@ -9,7 +9,7 @@ using UnityEventAggregator;
 
 /// <summary>
 /// Wanders within a box set by the first two patrol points, pausing at each stop, and shows speech
-/// text once the final level reaches Clone.
+/// text once the player has read the final level text.
 /// </summary>
 public class FinalLevelScientist : MonoBehaviour, IListener<ResetLevelMessage>
 {
@@ -83,8 +83,8 @@ public class FinalLevelScientist : MonoBehaviour, IListener<ResetLevelMessage>
 	private void SpawnMessage()
 	{
 		// The delay starts at 0, so the first message appears one frame after the state reaches
-		// Clone.
-		if (!(_messageSpawnDelay < 0f) || LevelController.State < FinalLevelState.Clone)
+		// PlayerReadFinalLevelText.
+		if (!(_messageSpawnDelay < 0f) || LevelController.State < FinalLevelPlayerState.PlayerReadFinalLevelText)
 		{
 			return;
 		}

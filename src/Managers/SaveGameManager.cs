@@ -87,6 +87,7 @@ namespace Assets.Scripts.Managers
             BestTimes = new Dictionary<string, float>();
             Config = new SaveGameConfig();
             Config.Language = GetDefaultLanguage();
+            Config.InputDevice = InputDevice.Keyboard.ToString();
             LastUpdated = DateTime.MinValue;
         }
 

@@ -1,7 +1,6 @@
 using System.Linq;
 using Assets.Scripts.Managers;
 using Assets.Scripts.Messages;
-using Assets.Scripts.Messages.Recording;
 using Assets.Scripts.Models;
 using UnityEngine;
 

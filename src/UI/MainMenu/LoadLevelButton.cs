@@ -59,7 +59,7 @@ namespace Assets.Scripts.UI.MainMenu
             SceneManager.LoadScene("Game");
         }
 
-        public void Setup(Level level, bool isComplete)
+        public void Setup(Story.Level level, bool isComplete)
         {
             // The localization key comes from the prefab name, lowercased with spaces removed. For
             // example, "Red Hill" becomes "level_redhill".
