@@ -159,12 +159,74 @@ namespace Example
             laser.GetComponent<RotateBetween>().MoveSpeed = 20;
         }
 
+        /// <summary>
+        /// A clone is trapped in the upper left; the switch in the corridor opens its door, and it walks
+        /// out to the right.
+        /// </summary>
         private static void CloneReflection(Transform root)
         {
+            root.Find("Spawner").localPosition = new Vector3(-4, -2);
+            root.Find("Exit").localPosition = new Vector3(4.2f, -2);
+            Solid("Wall", root, -1.4f, 0.5f, 7.2f, 0.4f);
+            var door = Door(root, 2, 1.85f, 4.2f);
+            door.transform.localScale = new Vector3(0.4f, 2.3f, 1);
+            Switch(root, 0, -2, 3, Line(root, door, new Vector3(0, -2), new Vector3(2, -2), new Vector3(2, 0.7f)));
+            var clone = Make("TrappedClone", root, 0, 1.8f, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(PlayerDeath), typeof(WeirdlySpecificCloneAIForThatOneLevel));
+            clone.GetComponent<SpriteRenderer>().sprite = Sprite("Clone");
+            clone.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            clone.transform.localScale = new Vector3(0.5f, 0.5f, 1);
+            var ai = clone.GetComponent<WeirdlySpecificCloneAIForThatOneLevel>();
+            ai.PatrolPoints = new List<Vector3> { new Vector3(-1, 2.7f), new Vector3(1.5f, 1) };
+            ai.Exit = Make("CloneExit", root, 4.3f, 1.85f);
         }
 
+        /// <summary>
+        /// The box goes on the button; the fake exit button stands where the exit would be, and the real
+        /// exit is walled off in the top right.
+        /// </summary>
         private static void TheTruth(Transform root)
         {
+            root.Find("Spawner").localPosition = new Vector3(-4, -2);
+            root.Find("Exit").localPosition = new Vector3(4.2f, 2.4f);
+            Solid("Wall", root, 3.4f, 2.3f, 0.2f, 1.4f);
+            Solid("Wall", root, 4.2f, 1.6f, 1.6f, 0.2f);
+            Box(root, -1, -2);
+            var button = Make("Button", root, 1, -2, typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Button));
+            button.GetComponent<BoxCollider2D>().isTrigger = true;
+            button.GetComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
+            var fake = Make("FakeButtonExit", root, 4.2f, 0, typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Button));
+            fake.GetComponent<BoxCollider2D>().isTrigger = true;
+            fake.GetComponent<SpriteRenderer>().sprite = Sprite("Exit");
+            fake.transform.localScale = new Vector3(0.6f, 0.6f, 1);
+            var clone = Make("Clone", root, -2.25f, 2, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(PlayerDeath));
+            clone.GetComponent<SpriteRenderer>().sprite = Sprite("Clone");
+            clone.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            clone.transform.localScale = new Vector3(0.5f, 0.5f, 1);
+            var endSong = Make("EndSong", root, typeof(AudioSource), typeof(AudioLowPassFilter)).GetComponent<AudioSource>();
+            endSong.clip = Sound("EndSong");
+            var transition = Make("Transition", root, typeof(AudioSource)).GetComponent<AudioSource>();
+            transition.clip = Sound("Transition");
+
+            var controller = Make("FinalLevelController", root, typeof(FinalLevelController)).GetComponent<FinalLevelController>();
+            controller.LevelCover = Make("LevelCover", root, typeof(SpriteMask)).GetComponent<SpriteMask>();
+            controller.PowerLine = Make("PowerLine", root, typeof(LineRenderer)).GetComponent<LineRenderer>();
+            controller.Button = button.GetComponent<Button>();
+            controller.BackgroundCover = Make("BackgroundCover", root, typeof(RectTransform), typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
+            controller.Clone = clone.GetComponent<PlayerDeath>();
+            controller.EndSong = endSong;
+            controller.Redirector = Make("Redirector", root, -2.25f, 3);
+            controller.Transition = transition;
+            controller.FakeButtonExit = fake.GetComponent<Button>();
+            controller.CoverHack = Make("CoverHack", root, typeof(FinalLevelCoverHack)).GetComponent<FinalLevelCoverHack>();
+            controller.LaserEmitter = Laser(root, 4.7f, 2.9f, -90).GetComponent<LaserEmitter>();
+
+            var scientist = Make("Scientist", root, 2, 1.5f, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(PlayerDeath), typeof(FinalLevelScientist));
+            scientist.GetComponent<SpriteRenderer>().sprite = Sprite("Scientist");
+            scientist.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            var talk = scientist.GetComponent<FinalLevelScientist>();
+            talk.Death = scientist.GetComponent<PlayerDeath>();
+            talk.PatrolPoints = new List<Vector3> { new Vector3(0.5f, 1), new Vector3(2.5f, 2.5f) };
+            talk.LevelController = controller;
         }
     }
 }
