@@ -34,7 +34,9 @@ namespace Example
             Engine.Prefab("Prefabs/Levels/" + name, () =>
             {
                 var root = Make(name, null).transform;
-                Make("Floor", root, typeof(SpriteRenderer)).transform.localScale = new Vector3(10, 6, 1);
+                var floor = Make("Floor", root, typeof(SpriteRenderer));
+                floor.GetComponent<SpriteRenderer>().sprite = Sprite("Floor");
+                floor.transform.localScale = new Vector3(10, 6, 1);
                 Solid("Wall", root, 0, 3.25f, 10.5f, 0.5f);
                 Solid("Wall", root, 0, -3.25f, 10.5f, 0.5f);
                 Solid("Wall", root, -5.25f, 0, 0.5f, 6);
@@ -96,6 +98,7 @@ namespace Example
             s.SwitchImage = Make("SwitchImage", go.transform, typeof(SpriteRenderer), typeof(ResetableSprite)).GetComponent<SpriteRenderer>();
             s.SwitchImage.sprite = s.Off;
             s.LightImage = Make("Light", go.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            s.LightImage.sprite = Sprite("Light");
             return s;
         }
 
@@ -104,7 +107,7 @@ namespace Example
             var door = Solid("Door", parent, x, y, 0.4f, 1.6f, "Door");
             var move = door.AddComponent<MoveSwitch>();
             move.EndPosition = new Vector3(x, endY);
-            move.MoveSpeed = 8;
+            move.MoveSpeed = 20;
             return door;
         }
 
@@ -135,7 +138,7 @@ namespace Example
             Solid("Wall", root, 2, -1.9f, 0.4f, 2.2f);
             var door = Door(root, 2, 0, 1.7f);
             var line = Line(root, door, new Vector3(-3, 2.5f), new Vector3(2, 2.5f), new Vector3(2, 0.8f));
-            Switch(root, -3, 2.5f, 1, line);
+            Switch(root, -3, 2.5f, 1.5f, line);
         }
 
         /// <summary>Two switches at once power the counter, which turns the gate before the exit.</summary>
@@ -194,6 +197,7 @@ namespace Example
             var button = Make("Button", root, 1, -2, typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Button));
             button.GetComponent<BoxCollider2D>().isTrigger = true;
             button.GetComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
+            button.GetComponent<SpriteRenderer>().sprite = Sprite("Button");
             var fake = Make("FakeButtonExit", root, 4.2f, 0, typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Button));
             fake.GetComponent<BoxCollider2D>().isTrigger = true;
             fake.GetComponent<SpriteRenderer>().sprite = Sprite("Exit");
