@@ -90,7 +90,10 @@ namespace Example
             var words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return true;
             var arg = words.Length > 1 ? words[1] : null;
-            GameObject target;
+            // button and select take the Nth object of that name, counted from 1.
+            var target = words[0] != "button" && words[0] != "select" ? null
+                : GameObject.FindObjectsOfType<Transform>().Reverse().Select(t => t.gameObject).Where(g => g.name == arg)
+                    .Skip(words.Length > 2 ? int.Parse(words[2]) - 1 : 0).FirstOrDefault();
             switch (words[0])
             {
                 case "frames": Engine.Frames(arg == null ? 1 : int.Parse(arg)); break;
@@ -99,15 +102,14 @@ namespace Example
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
                 case "mouse": Input.mousePosition = new Vector3(float.Parse(arg), float.Parse(words[2])); break;
                 case "mousedown": Input.PressMouseButton(int.Parse(arg)); break;
+                case "joystick": Input.SetJoystickNames(line.Length > 9 ? new[] { line.Substring(9) } : new string[0]); break;
                 case "button":
-                    target = GameObject.Find(arg);
                     var button = target?.GetComponent<UnityEngine.UI.Button>();
                     if (button == null) Out.WriteLine("no button: " + arg);
                     else if (button.interactable) button.onClick.Invoke();
                     else Out.WriteLine("not interactable: " + arg);
                     break;
                 case "select":
-                    target = GameObject.Find(arg);
                     if (target == null) Out.WriteLine("no object: " + arg);
                     else EventSystem.current.SetSelectedGameObject(target);
                     break;
