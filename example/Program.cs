@@ -6,7 +6,6 @@ using System.Linq;
 using Assets.Scripts.Localization;
 using Assets.Scripts.Managers;
 using Assets.Scripts.Messages;
-using Assets.Scripts.Story;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEventAggregator;

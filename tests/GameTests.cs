@@ -1,13 +1,10 @@
-using System.Linq;
 using Assets.Scripts.GUI;
 using Assets.Scripts.Level.Interactions;
 using Assets.Scripts.Level.Lasers;
-using Assets.Scripts.Managers;
 using Assets.Scripts.Messages;
 using Assets.Scripts.Messages.UI;
 using Assets.Scripts.Player;
 using Assets.Scripts.Story;
-using Assets.Scripts.UI.LevelText;
 using Kino;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.GUI;
 using Assets.Scripts.Localization;
 using Assets.Scripts.MapEditor.Tools;
 using Assets.Scripts.Messages.Fade;

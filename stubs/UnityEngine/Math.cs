@@ -13,7 +13,6 @@ namespace UnityEngine
         public static Vector2 zero { get { return new Vector2(0, 0); } }
         public static Vector2 one { get { return new Vector2(1, 1); } }
         public static Vector2 up { get { return new Vector2(0, 1); } }
-        public static Vector2 down { get { return new Vector2(0, -1); } }
         public static Vector2 left { get { return new Vector2(-1, 0); } }
         public static Vector2 right { get { return new Vector2(1, 0); } }
         public float sqrMagnitude { get { return x * x + y * y; } }
@@ -51,9 +50,6 @@ namespace UnityEngine
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-        public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-        public static Vector3 down { get { return new Vector3(0, -1, 0); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
@@ -171,16 +167,6 @@ namespace UnityEngine
             if (angle == 0 || angle <= maxDegreesDelta) return to;
             return Slerp(from, to, maxDegreesDelta / angle);
         }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                var ez = Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
-                var deg = (float)(ez * Mathf.Rad2Deg);
-                return new Vector3(0, 0, deg < 0 ? deg + 360 : deg);
-            }
-        }
     }
 
     public struct Color
@@ -192,9 +178,7 @@ namespace UnityEngine
 
         public static Color white { get { return new Color(1, 1, 1, 1); } }
         public static Color black { get { return new Color(0, 0, 0, 1); } }
-        public static Color red { get { return new Color(1, 0, 0, 1); } }
         public static Color green { get { return new Color(0, 1, 0, 1); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
         public static Color Lerp(Color a, Color b, float t)
         {

@@ -58,8 +58,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -147,13 +145,11 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled = true;
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     public class Transform : Component, IEnumerable
@@ -165,7 +161,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-        public Transform root { get { return _parent == null ? this : _parent.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
@@ -186,16 +181,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (var part in n.Split('/'))
-            {
-                t = t.children.FirstOrDefault(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
+        public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
 
         public Vector3 position
         {
@@ -215,7 +201,6 @@ namespace UnityEngine
         }
 
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -236,8 +221,6 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 sizeDelta;
-
         public Vector2 anchoredPosition
         {
             get { return localPosition; }

@@ -31,7 +31,7 @@ namespace UnityEngine
     {
         private Vector3[] _positions = new Vector3[0];
         public bool useWorldSpace = true;
-        public float widthMultiplier = 1, startWidth = 1, endWidth = 1;
+        public float widthMultiplier = 1;
         public Color startColor = Color.white, endColor = Color.white;
 
         public int positionCount

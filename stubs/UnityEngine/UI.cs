@@ -148,6 +148,5 @@ namespace UnityEngine
     {
         private float _alpha = 1;
         public void SetAlpha(float alpha) { _alpha = alpha; }
-        public float GetAlpha() { return _alpha; }
     }
 }
