@@ -129,6 +129,10 @@ namespace Example
             }
             var selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
             if (selected != null) Out.WriteLine("  selected " + selected.name);
+            foreach (var line in UnityEngine.Object.FindObjectsOfType<LineRenderer>().Reverse().Where(l => l.enabled && l.positionCount > 0))
+            {
+                Out.WriteLine("  line " + line.name + ": " + string.Join(" ", Enumerable.Range(0, line.positionCount).Select(line.GetPosition)));
+            }
             foreach (var player in GameObject.FindGameObjectsWithTag("Player"))
             {
                 Out.WriteLine("  player " + player.name + " at " + player.transform.position);
