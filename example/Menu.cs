@@ -171,7 +171,7 @@ namespace Example
         private static void BuildMainMenu()
         {
             GameManagers();
-            Camera();
+            Camera(Effects);
             Make("EventSystem", null, typeof(EventSystem));
             Make("BokehSpawner", null, typeof(BokehSpawner)).GetComponent<BokehSpawner>().Bokeh = _bokeh;
             var canvas = Make("Canvas", null, typeof(RectTransform)).transform;
@@ -183,9 +183,7 @@ namespace Example
 
         private static void BuildMapEditor()
         {
-            var camera = Make("Main Camera", null, 0, 0, typeof(Camera));
-            camera.tag = "MainCamera";
-            camera.transform.localPosition = new Vector3(0, 0, -10);
+            Camera();
             Make("EventSystem", null, typeof(EventSystem));
             var toolbar = Make("ToolBar", null, typeof(RectTransform), typeof(ToolBar)).GetComponent<ToolBar>();
             toolbar.ButtonSelected = Sprite("ButtonSelected");

@@ -20,6 +20,7 @@ namespace Example
     {
         public const int PlayerLayer = 8;
         public static GameObject Clone, LevelText;
+        public static readonly Type[] Effects = { typeof(DarkModeCamera), typeof(AnalogGlitch), typeof(GlitchListener), typeof(CameraSway) };
 
         /// <summary>An object with components, under a parent, at a local position.</summary>
         public static GameObject Make(string name, Transform parent, float x, float y, params Type[] components)
@@ -59,9 +60,11 @@ namespace Example
             Make("GameManagers", null, typeof(SaveGameManager), typeof(AchievementManager), typeof(ControllerManager));
         }
 
-        public static GameObject Camera()
+        /// <summary>The main camera; the game's scenes give it its effects.</summary>
+        public static GameObject Camera(params Type[] scripts)
         {
-            var camera = Make("Main Camera", null, 0, 0, typeof(Camera), typeof(DarkModeCamera), typeof(AnalogGlitch), typeof(GlitchListener), typeof(CameraSway));
+            var camera = Make("Main Camera", null, typeof(Camera));
+            foreach (var script in scripts) camera.AddComponent(script);
             camera.tag = "MainCamera";
             camera.transform.localPosition = new Vector3(0, 0, -10);
             return camera;
@@ -96,7 +99,7 @@ namespace Example
         private static void BuildGame(string levelOverride)
         {
             GameManagers();
-            Camera().AddComponent<CameraZoomToFitLevel>();
+            Camera(Effects).AddComponent<CameraZoomToFitLevel>();
 
             var music = Make("Music", null, typeof(AudioSource), typeof(MusicFade)).GetComponent<AudioSource>();
             music.clip = Sound("Music");
