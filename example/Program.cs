@@ -50,7 +50,7 @@ namespace Example
             return 0;
         }
 
-        /// <summary>Starts the program afresh: no objects, no static state, the first scene loaded.</summary>
+        /// <summary>Starts the program afresh: no objects, no static state, the save loaded, then the first scene.</summary>
         public static void Start(Options options)
         {
             Engine.Reset();
@@ -71,7 +71,13 @@ namespace Example
             GamePad.VibrationSet -= Vibration;
             GamePad.VibrationSet += Vibration;
             Scenes.Register(options.Level);
-            Engine.LoadSceneNow(options.Scene);
+            // The boot scene's managers outlive every scene. Their Start sets an empty save in the
+            // first frame, so the save is loaded after it, and only then is the first scene loaded.
+            Engine.LoadSceneNow("GameManagers");
+            var saveGameManager = Singleton<SaveGameManager>.Instance;
+            saveGameManager.SkipLoading = true;
+            Engine.Frame();
+            saveGameManager.LoadData(() => Engine.LoadSceneNow(options.Scene));
         }
 
         private static void SceneLoaded(string name) { Out.WriteLine("scene: " + name); }

@@ -53,6 +53,7 @@ namespace Example
             Levels.Register();
             Menu.Register();
             Engine.RegisterScene("Game", () => BuildGame(levelOverride));
+            Engine.RegisterScene("GameManagers", GameManagers);
         }
 
         public static void GameManagers()

@@ -16,13 +16,18 @@ namespace Tests
             Harness.Save.Deaths = 7;
             Harness.Save.BestTimes["2"] = 3.5f;
             Harness.Save.Config.DisableHints = true;
+            Harness.Save.CompletedLevels.Add("1");
+            Harness.Save.CurrentLevel = "2";
             Singleton<SaveGameManager>.Instance.Save();
 
-            game.Start();
+            game.Start("MainMenu");
 
             Assert.Equal(7, Harness.Save.Deaths);
             Assert.Equal(3.5f, Harness.Save.BestTimes["2"]);
             Assert.True(Harness.Save.Config.DisableHints);
+            Assert.NotNull(UnityEngine.GameObject.Find("LevelSelect"));
+            game.Run("button Continue", "frames 40");
+            Assert.Equal("Decision", Harness.Text("LevelName"));
         }
 
         [Fact]
