@@ -18,11 +18,18 @@ namespace Example
         {
             Level("Start", Start);
             Level("Decision", Decision);
-            Level("Suicide", root => Laser(root, 0, 2.9f, -90));
+            // Each laser level has a box to push into a beam, a way through with no death.
+            Level("Suicide", root =>
+            {
+                Laser(root, 0, 3.1f, -90);
+                Box(root, -1.5f, 2.6f);
+            });
             Level("PushDeadBodies", root =>
             {
-                Laser(root, -1, 2.9f, -90);
-                Laser(root, 2, 2.9f, -90);
+                Laser(root, -1, 3.1f, -90);
+                Laser(root, 2, 3.1f, -90);
+                Box(root, -2.5f, 2.6f);
+                Box(root, 1.3f, 2.6f);
             });
             Level("Dangerous", Dangerous);
             Level("CloneReflectionAndStuff", CloneReflection);
@@ -61,6 +68,7 @@ namespace Example
             return go;
         }
 
+        /// <summary>A beam from inside the wall it hangs from, so it covers the whole room.</summary>
         private static GameObject Laser(Transform parent, float x, float y, float angle)
         {
             var laser = Make("Laser", parent, x, y, typeof(LineRenderer), typeof(AudioSource), typeof(LaserEmitter));
@@ -157,9 +165,10 @@ namespace Example
             count.PowerLines = new List<Transform> { Line(root, gate, new Vector3(1, 0), new Vector3(3, 0), new Vector3(3, 1)).transform };
             Switch(root, -2, 2.2f, 4, Line(root, counter, new Vector3(-2, 2.2f), new Vector3(1, 2.2f), new Vector3(1, 0)));
             Switch(root, -2, -2.2f, 4, Line(root, counter, new Vector3(-2, -2.2f), new Vector3(1, -2.2f), new Vector3(1, 0)));
-            var laser = Laser(root, 0, 2.9f, -80);
+            var laser = Laser(root, 0, 3.1f, -80);
             laser.AddComponent<RotateBetween>().EndRotation = new Vector3(0, 0, -100);
             laser.GetComponent<RotateBetween>().MoveSpeed = 20;
+            Box(root, -0.9f, 2.6f);
         }
 
         /// <summary>
@@ -222,7 +231,7 @@ namespace Example
             controller.Transition = transition;
             controller.FakeButtonExit = fake.GetComponent<Button>();
             controller.CoverHack = Make("CoverHack", root, typeof(FinalLevelCoverHack)).GetComponent<FinalLevelCoverHack>();
-            controller.LaserEmitter = Laser(root, 4.7f, 2.9f, -90).GetComponent<LaserEmitter>();
+            controller.LaserEmitter = Laser(root, 4.7f, 3.1f, -90).GetComponent<LaserEmitter>();
 
             var scientist = Make("Scientist", root, 2, 1.5f, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(PlayerDeath), typeof(FinalLevelScientist));
             scientist.GetComponent<SpriteRenderer>().sprite = Sprite("Scientist");

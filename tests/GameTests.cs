@@ -1,6 +1,7 @@
 using Assets.Scripts.GUI;
 using Assets.Scripts.Level.Interactions;
 using Assets.Scripts.Level.Lasers;
+using Assets.Scripts.Managers;
 using Assets.Scripts.Messages;
 using Assets.Scripts.Messages.UI;
 using Assets.Scripts.Player;
@@ -62,6 +63,15 @@ namespace Tests
             Assert.True(Harness.Player.GetComponent<LineRenderer>().enabled);
             Assert.True(Harness.Player.GetComponent<LineRenderer>().positionCount > 2);
             Assert.True(float.Parse(Harness.Text("LevelTimer")) > 1);
+        }
+
+        [Fact]
+        public void G2_APushedBoxStopsAtTheWallAndSoDoesThePlayer()
+        {
+            new Harness().Start(level: "1").SkipStory().Hold("Vertical", 1, 10).Hold("Horizontal", 1, 150);
+
+            Assert.Equal(4.6f, GameObject.Find("PushableBox").transform.position.x, 2);
+            Assert.Equal(3.95f, Harness.Player.transform.position.x, 2);
         }
 
         [Fact]
@@ -129,6 +139,14 @@ namespace Tests
         }
 
         [Fact]
+        public void G5_TheBeamKillsAlongTheTopWall()
+        {
+            new Harness().Start(level: "3").Run("frames 20").Hold("Vertical", 1, 40).Hold("Horizontal", 1, 150);
+
+            Assert.True(Harness.Player.GetComponent<PlayerDeath>().IsDead);
+        }
+
+        [Fact]
         public void G5_NoRumbleWithVibrationDisabled()
         {
             var game = new Harness().With(save => save.Config.DisableVibration = true, level: "3").Run("frames 20").Hold("Horizontal", 1, 40);
@@ -150,6 +168,29 @@ namespace Tests
             Assert.Equal("Decision", LevelManager.CurrentLevelPrefab);
             Assert.Equal("Decision", Harness.Text("LevelName"));
             Assert.Single(GameObject.FindGameObjectsWithTag("Player"));
+        }
+
+        [Fact]
+        public void G6_EachLaserLevelHasARouteWithNoDeath()
+        {
+            // Suicide: the box pushed into the beam, then under it.
+            var game = new Harness().Start(level: "3").Run("frames 20").Hold("Vertical", 1, 16).Hold("Horizontal", 1, 27)
+                .Hold("Vertical", -1, 14).Hold("Horizontal", 1, 60);
+            Assert.Contains("achievement: SURVIVED_REI_II", game.Output);
+            Assert.True(ChallengeManager.Current.HasChallenge("3", ChallengeTypes.NoDeaths));
+
+            // PushDeadBodies: a box into each beam.
+            game = new Harness().Start(level: "4").Run("frames 20").Hold("Vertical", 1, 16).Hold("Horizontal", 1, 20)
+                .Hold("Vertical", -1, 14).Hold("Horizontal", 1, 9).Hold("Vertical", 1, 16).Hold("Horizontal", 1, 7)
+                .Hold("Vertical", -1, 14).Hold("Horizontal", 1, 60);
+            Assert.Contains("achievement: SURVIVED_DEAD_BODIES", game.Output);
+
+            // Dangerous: a clone holds the lower switch; the player pushes the box into the beam, takes the upper one and
+            // passes under the box.
+            game = new Harness().Start(level: "5").Run("frames 20").Hold("Vertical", -1, 20).Hold("Horizontal", 1, 15)
+                .Run("press Clone", "frames 2").Hold("Vertical", 1, 16).Hold("Horizontal", 1, 25).Hold("Horizontal", -1, 10)
+                .Hold("Vertical", -1, 14).Hold("Horizontal", 1, 60);
+            Assert.Contains("achievement: SURVIVED_DANGEROUS", game.Output);
         }
 
         [Fact]
