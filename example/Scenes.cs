@@ -36,11 +36,12 @@ namespace Example
             return Make(name, parent, 0, 0, components);
         }
 
-        /// <summary>A UI object with a Text holding text.</summary>
+        /// <summary>A UI object with a Text holding text, in the scenes' dark grey.</summary>
         public static Text Label(string name, Transform parent, string text, params Type[] components)
         {
             var label = Make(name, parent, components).AddComponent<Text>();
             label.text = text;
+            label.color = new Color32(50, 50, 50, 255);
             return label;
         }
 
@@ -93,8 +94,8 @@ namespace Example
             Engine.Prefab("Prefabs/Player", () => Body("Player", typeof(KeyboardInput)));
             Clone = Engine.Prefab(null, () => Body("Clone", typeof(CloneMovement)));
             Clone.GetComponent<CloneMovement>().DistanceCorrectionMax = 0.5f;
-            Engine.Prefab("Prefabs/Objects/InLevelText", () => Make("InLevelText", null, typeof(RectTransform), typeof(Text), typeof(GuiFader), typeof(InLevelText), typeof(LocalizeUIText)));
-            LevelText = Engine.Prefab(null, () => Make("LevelText", null, typeof(RectTransform), typeof(Text), typeof(GuiFader), typeof(LevelText)));
+            Engine.Prefab("Prefabs/Objects/InLevelText", () => Label("InLevelText", null, "", typeof(RectTransform), typeof(GuiFader), typeof(InLevelText), typeof(LocalizeUIText), typeof(DarkModeText)).gameObject);
+            LevelText = Engine.Prefab(null, () => Label("LevelText", null, "", typeof(RectTransform), typeof(GuiFader), typeof(LevelText), typeof(DarkModeText)).gameObject);
         }
 
         private static void BuildGame(string levelOverride)
@@ -124,12 +125,12 @@ namespace Example
             // Before the Fader, so the count is taken in the frame after a level change.
             var clones = Make("ClonesRemainingCount", canvas, typeof(RectTransform), typeof(UiSway));
             Make("CloneIcon", clones.transform, typeof(Image));
-            var count = Label("Count", clones.transform, "0", typeof(RectTransform));
+            var count = Label("Count", clones.transform, "0", typeof(RectTransform), typeof(DarkModeText));
             clones.AddComponent<ClonesRemainingCount>().Text = count;
             Fader(canvas);
-            Label("LevelTimer", canvas, "", typeof(RectTransform), typeof(LevelTimer));
-            Label("LevelName", canvas, "", typeof(RectTransform), typeof(GuiFader), typeof(LevelName));
-            Label("LevelHint", canvas, "", typeof(RectTransform), typeof(LevelHint));
+            Label("LevelTimer", canvas, "", typeof(RectTransform), typeof(LevelTimer), typeof(DarkModeText));
+            Label("LevelName", canvas, "", typeof(RectTransform), typeof(GuiFader), typeof(LevelName), typeof(DarkModeText));
+            Label("LevelHint", canvas, "", typeof(RectTransform), typeof(LevelHint), typeof(DarkModeText));
 
 
             var pages = Make("LevelTextManager", canvas, typeof(RectTransform), typeof(LevelTextManager)).GetComponent<LevelTextManager>();
@@ -137,7 +138,8 @@ namespace Example
             pages.PreviousButton = Make("Previous", pages.transform, typeof(Image));
             pages.NextButton = Make("Next", pages.transform, typeof(Image));
 
-            Make("SaveGameSpinner", canvas, typeof(Image), typeof(SaveGameSpinner));
+            // A root object, so the Singleton keeps it across scenes.
+            Make("SaveGameSpinner", null, typeof(RectTransform), typeof(Image), typeof(SaveGameSpinner));
 
             var mobile = Make("MobileUI", canvas, typeof(MobileUI)).GetComponent<MobileUI>();
             mobile.Joystick = Make("Joystick", mobile.transform, typeof(Image));

@@ -321,6 +321,11 @@ namespace Tests
             Assert.Equal(0f, Harness.Find<Fader>("Fader").FadeImage.color.r);
             Assert.Equal("Door-Colorblind", Harness.Find<SpriteRenderer>("Door").sprite.name);
             Assert.Equal("Player-Colorblind", Harness.Player.GetComponent<SpriteRenderer>().sprite.name);
+            Assert.Equal(Color.white, Harness.Find<Text>("LevelHint").color);
+
+            Harness.Save.Config.DarkMode = false;
+            EventAggregator.SendMessage(new DarkModeSettingChanged());
+            Assert.Equal(new Color32(50, 50, 50, 255), Harness.Find<Text>("LevelHint").color);
         }
 
         [Fact]
@@ -332,6 +337,7 @@ namespace Tests
             Assert.NotEqual(Vector2.zero, Harness.Find<RectTransform>("ClonesRemainingCount").anchoredPosition);
             Assert.False(GameObject.Find("Canvas").transform.Find("MobileUI").gameObject.activeSelf);
 
+            game.Run("scene Game", "frames 2");
             EventAggregator.SendMessage(new SpinnerMessage { Show = true });
             game.Run("frames 10");
             Assert.True(Harness.Find<Image>("SaveGameSpinner").color.a > 0.5f);

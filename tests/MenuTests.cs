@@ -104,7 +104,7 @@ namespace Tests
             Assert.Equal(new[] { "1", "2", "3" }, buttons.Select(b => b.LevelId));
             Assert.Equal(new[] { "The Beginning", "Decision", "Sacrifice" }, buttons.Select(b => b.Title.text));
             Assert.Equal(new Color(1f, 0.41f, 0.38f), buttons[2].Title.color);
-            Assert.Equal(Color.white, buttons[1].Title.color);
+            Assert.Equal(new Color32(50, 50, 50, 255), buttons[1].Title.color);
             Assert.Equal("Best time: <i>01:15:45</i>", buttons[0].BestTimeText.text);
             Assert.Equal("", buttons[1].BestTimeText.text);
             Assert.Equal("3", Harness.Text("TotalDeaths"));
