@@ -6,6 +6,7 @@ using Assets.Scripts.Messages;
 using Assets.Scripts.Messages.UI;
 using Assets.Scripts.Player;
 using Assets.Scripts.Story;
+using Example;
 using Kino;
 using UnityEngine;
 using UnityEngine.UI;
@@ -82,6 +83,7 @@ namespace Tests
             Assert.Contains("achievement: FIRST_CLONE", game.Output);
             Assert.Contains("sound: Clone", game.Output);
             var clone = Object.FindObjectOfType<CloneMovement>();
+            Assert.Equal(0, clone.GetComponent<SpriteRenderer>().sortingOrder);
             Assert.Equal(-4f, clone.transform.position.x, 3);
             Assert.Equal(-4f, Harness.Player.transform.position.x, 3);
             game.Run("frames 40");
@@ -92,6 +94,11 @@ namespace Tests
             game.Run("press Clone", "frames 2");
             Assert.Contains("sound: CannotClone", game.Output);
             Assert.Single(Object.FindObjectsOfType<CloneMovement>());
+
+            // With no spawner left, the count shows the whole allowance.
+            Object.Destroy(GameObject.Find("Spawner"));
+            game.Run("frames 1", "press Restart", "frames 2");
+            Assert.Equal("1", Harness.Text("Count"));
         }
 
         /// <summary>Walks from the spawn point onto Decision's switch.</summary>
@@ -153,6 +160,13 @@ namespace Tests
 
             Assert.True(Harness.Player.GetComponent<PlayerDeath>().IsDead);
             Assert.DoesNotContain("vibration", game.Output);
+
+            // Disabled while the pad rumbles: the pad is still told to stop.
+            var dying = new Harness().Start(level: "3").Run("frames 20", "axis Horizontal 1");
+            dying.Until(() => dying.Output.Contains("vibration: 0.35"));
+            Harness.Save.Config.DisableVibration = true;
+            dying.Run("frames 30");
+            Assert.Equal(0f, XInputDotNetPure.GamePad.LeftMotor);
         }
 
         [Fact]
@@ -191,6 +205,22 @@ namespace Tests
                 .Run("press Clone", "frames 2").Hold("Vertical", 1, 16).Hold("Horizontal", 1, 25).Hold("Horizontal", -1, 10)
                 .Hold("Vertical", -1, 14).Hold("Horizontal", 1, 60);
             Assert.Contains("achievement: SURVIVED_DANGEROUS", game.Output);
+        }
+
+        [Fact]
+        public void G6_ALevelPlacedInTheSceneLeadsOnFromItsExit()
+        {
+            var game = new Harness();
+            Program.Start(new Options { Scene = "Game", SaveFolder = game.SaveFolder });
+            var level = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Levels/Decision"));
+            level.name = "Decision";
+            level.transform.SetParent(GameObject.Find("Level").transform);
+            game.Run("frames 20");
+            EventAggregator.SendMessage(new ReachedExitMessage());
+            game.Run("frames 60");
+
+            Assert.Equal(new[] { "2" }, Harness.Save.CompletedLevels);
+            Assert.Equal("Suicide", LevelManager.CurrentLevelPrefab);
         }
 
         [Fact]
@@ -279,7 +309,10 @@ namespace Tests
         [Fact]
         public void G8_TutorialMessageInsideTheTriggerAndTheHintGoesWhenTheBoxMoves()
         {
-            var game = new Harness().Start(level: "1").SkipStory().Hold("Horizontal", 1, 20).Hold("Vertical", 1, 10);
+            var game = new Harness().Start(level: "1").SkipStory();
+            // A second trigger, away from the player, leaves the first one's message alone.
+            Object.Instantiate(GameObject.Find("TutorialTrigger")).transform.position = new Vector3(0, -2.5f);
+            game.Hold("Horizontal", 1, 20).Hold("Vertical", 1, 10);
             Assert.Equal("Push the box", Harness.Text("LevelHint"));
             Assert.NotNull(GameObject.Find("PushHint"));
 

@@ -162,10 +162,10 @@ namespace Tests
                 Assert.NotNull(GameObject.Find("Resolution"));
 
                 game.Run("select Resolution", "frames 1", "axis Horizontal -1", "frames 2", "axis Horizontal 0", "frames 1", "axis Horizontal -1", "frames 2", "axis Horizontal 0", "frames 2");
-                Assert.Equal("1600 x 900", Harness.Find<ResolutionSelector>("Resolution").Text.text);
+                Assert.Equal("1280 x 720", Harness.Find<ResolutionSelector>("Resolution").Text.text);
                 Assert.NotEqual(Color.white, Harness.Find<ResolutionSelector>("Resolution").Text.color);
                 game.Run("button Resolution", "frames 2");
-                Assert.Equal(1600, Screen.width);
+                Assert.Equal(1280, Screen.width);
 
                 game.Run("button ClearGameData");
                 Assert.False(Harness.Save.Config.DisableHints);

@@ -66,8 +66,8 @@ namespace Assets.Scripts.GUI
             int spawners = FindObjectsOfType<Spawner>().Length;
 
             // The remaining allowance is split evenly between spawners using integer division; 7
-            // left and 2 spawners shows 3. No spawner at all divides by zero.
-            int count = (LevelPropertiesManager.ClonesAllowed - cloneMovements) / spawners;
+            // left and 2 spawners shows 3. With no spawner at all the whole allowance is shown.
+            int count = (LevelPropertiesManager.ClonesAllowed - cloneMovements) / Mathf.Max(spawners, 1);
 
             Text.text = count.ToString();
 

@@ -245,7 +245,9 @@ namespace Assets.Scripts.GUI
         {
             _text.text = message.Name;
             // After the fade-in completes, the name stays fully visible for 3 seconds and then
-            // fades out; the object is kept so the next level can reuse it.
+            // fades out; the object is kept so the next level can reuse it, and the earlier
+            // level's wait is stopped.
+            StopAllCoroutines();
             _gf.FadeIn(() => StartCoroutine(WaitBeforeFadingOut()));
         }
 
@@ -497,12 +499,11 @@ namespace Assets.Scripts.GUI
             if (message.Show)
             {
                 _show = true;
-
+                _isLateHide = false;
             }
             else
             {
-                // A Show that arrives later does not clear this flag, so a pending hide can still
-                // switch the spinner off.
+                // A Show that arrives later clears this flag, so a pending hide is cancelled.
                 _isLateHide = true;
             }
         }

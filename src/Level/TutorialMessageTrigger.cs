@@ -7,7 +7,8 @@ namespace Assets.Scripts.Level
 
     /// <summary>
     /// Shows the localized Message in the level's LevelHint while an object whose name starts with
-    /// "Player" is inside the trigger. Otherwise the hint's starting text is shown.
+    /// "Player" is inside the trigger. Otherwise the hint's starting text is put back in place of
+    /// that message.
     /// </summary>
     public class TutorialMessageTrigger : MonoBehaviour
     {
@@ -21,6 +22,7 @@ namespace Assets.Scripts.Level
         private GameObject _player;
         private LevelHint _hint;
         private bool _isTriggered;
+        private bool _isShown;
 
         void Start()
         {
@@ -51,17 +53,19 @@ namespace Assets.Scripts.Level
                     return;
                 }
                 _hint.Text.text = _localizedMessage;
+                _isShown = true;
             }
-            else
+            else if (_isShown)
             {
                 _hint.Text.text = _defaultMessage;
+                _isShown = false;
             }
         }
 
         void Initialize()
         {
             _hint = FindObjectOfType<LevelHint>();
-            // The hint's text at first use is kept and restored whenever no player is inside.
+            // The hint's text at first use is kept and restored once no player is inside.
             _defaultMessage = _hint.Text.text;
             _localizedMessage = LocalizationManager.Current.Localize(Message);
             _isInitialized = true;

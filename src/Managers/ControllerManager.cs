@@ -59,9 +59,9 @@ namespace Assets.Scripts.Managers
 
         void SetRumble(float amt)
         {
-            // With vibration disabled the amount is not raised either, so nothing is ever sent to
+            // With vibration disabled the amount is not raised either, and only the stop is sent to
             // the pad.
-            if (Singleton<SaveGameManager>.Instance.SaveData.Config.DisableVibration)
+            if (Singleton<SaveGameManager>.Instance.SaveData.Config.DisableVibration && amt > 0)
             {
                 return;
             }

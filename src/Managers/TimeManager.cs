@@ -1,6 +1,7 @@
 namespace Assets.Scripts.Managers
 {
     using System.Collections.Generic;
+    using System.Linq;
     using Messages;
     using Models;
     using Player;
@@ -62,7 +63,7 @@ namespace Assets.Scripts.Managers
                 // Each clone takes two sorting slots, one for its body and one for its child.
                 // Clones 0, 1 and 2 get 0/1, 2/3 and 4/5, so later clones draw on top.
                 cloneGO.GetComponent<SpriteRenderer>().sortingOrder = order;
-                cloneGO.GetComponentInChildren<SpriteRenderer>().sortingOrder = (order + 1);
+                cloneGO.GetComponentsInChildren<SpriteRenderer>().Where(x => x.gameObject != cloneGO).Each(x => x.sortingOrder = (order + 1));
                 order += 2;
             });
         }

@@ -46,10 +46,16 @@ namespace Assets.Scripts.Story
             InitializeSetup();
 
             // A level already placed under this object in the scene is used as it is, and no level
-            // is loaded.
+            // is loaded; its setup entry is the one whose prefab has the object's name.
             if (transform.childCount == 0)
             {
                 LoadInitialLevel();
+            }
+            else
+            {
+                _level = _gameSetup.Levels.FirstOrDefault(x => x.Prefab == transform.GetChild(0).name);
+                _currentLevelId = _level.Id;
+                CurrentLevelPrefab = _level.Prefab;
             }
         }
 

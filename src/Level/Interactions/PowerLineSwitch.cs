@@ -111,11 +111,15 @@ namespace Assets.Scripts.Level.Interactions
         }
 
         /// <summary>
-        /// Sums segment lengths in the renderer's own space. A line with under two points gives
-        /// zero, which makes the power rate divide by zero.
+        /// Sums segment lengths in world space, where the strip is cut. A line with under two
+        /// points gives zero, which makes the power rate divide by zero.
         /// </summary>
         private void CalculateMaxLength()
         {
+            if (!_lr.useWorldSpace)
+            {
+                _points = _points.Select(x => _lr.transform.TransformPoint(x)).ToArray();
+            }
             for (int i = 0; i < _points.Length - 1; i++)
             {
                 _maxLength += Vector3.Distance(_points[i], _points[i + 1]);

@@ -52,6 +52,10 @@ namespace Assets.Scripts.MapEditor.Tools
                 _preview.SetPositions(_positions.ToArray());
                 _preview.SetPosition(_positions.Count, mouse);
             }
+            else
+            {
+                _preview.positionCount = 0;
+            }
         }
 
         private void NewWall()

@@ -83,10 +83,10 @@ namespace Assets.Scripts.UI.MainMenu
             }
             else
             {
-                // TimeSpan.Minutes drops whole hours. For example, 75.456 s becomes minutes "01",
+                // Whole hours count as minutes. For example, 75.456 s becomes minutes "01",
                 // seconds "15", and msec "456" shortened to "45", giving 01:15:45.
                 var timespan = TimeSpan.FromSeconds(bestTime);
-                var minutes = timespan.Minutes.ToString().PadLeft(2, '0');
+                var minutes = ((int)timespan.TotalMinutes).ToString().PadLeft(2, '0');
                 var seconds = timespan.Seconds.ToString().PadLeft(2, '0');
                 var msec = timespan.Milliseconds.ToString().PadLeft(3, '0').Substring(0,2);
 

@@ -43,7 +43,7 @@ namespace Assets.Scripts.UI.MainMenu
             // to two, so 45 ms becomes "045" and then "04".
             var timespan = TimeSpan.FromSeconds(totalTime);
 
-            var min = timespan.Minutes.ToString().PadLeft(2, '0');
+            var min = ((int)timespan.TotalMinutes).ToString().PadLeft(2, '0');
             var sec = timespan.Seconds.ToString().PadLeft(2, '0');
             var ms = timespan.Milliseconds.ToString().PadLeft(3, '0').Substring(0,2);
 

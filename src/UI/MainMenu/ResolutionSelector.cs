@@ -37,7 +37,6 @@ namespace Assets.Scripts.UI.MainMenu
             _default = Singleton<SaveGameManager>.Instance.SaveData.Config.DarkMode ? new Color(1f, 1f, 1f, 1f) : Text.color;
             
             _index = _resolutions.FindIndex(x => x.width == Screen.currentResolution.width && x.height == Screen.currentResolution.height);
-            _index = -1;
             if (_index == -1)
             {
                 _isCustomResolution = true;
