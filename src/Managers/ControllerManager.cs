@@ -15,7 +15,7 @@ namespace Assets.Scripts.Managers
     public class ControllerManager : MonoBehaviour, IListener<Messages.PlayerDiedMessage>, IListener<AddTimelineMessage>, IListener<ResetLevelMessage>, IListener<EnableContinuousRumbleMessage>, IListener<DisableContinuousRumbleMessage>
     {
         private const float _rumbleLowerAmount = 1f;
-        private float _rumberAmount;
+        private float _rumbleAmount;
         private bool _isContinuous;
 
         void Start()
@@ -41,16 +41,16 @@ namespace Assets.Scripts.Managers
             // In continuous mode the amount stays as it is and vibration is never turned off here.
             if (!_isContinuous)
             {
-                var wasRumbling = _rumberAmount > 0;
+                var wasRumbling = _rumbleAmount > 0;
                 // At 1 per second, a death's 0.35 fades out in 0.35 s.
-                _rumberAmount -= _rumbleLowerAmount * Time.deltaTime;
-                if (_rumberAmount < 0)
+                _rumbleAmount -= _rumbleLowerAmount * Time.deltaTime;
+                if (_rumbleAmount < 0)
                 {
-                    _rumberAmount = 0;
+                    _rumbleAmount = 0;
                 }
 
                 // Vibration is switched off once, on the frame the amount reaches zero.
-                if (wasRumbling && _rumberAmount == 0)
+                if (wasRumbling && _rumbleAmount == 0)
                 {
                     SetRumble(0);
                 }
@@ -67,11 +67,11 @@ namespace Assets.Scripts.Managers
             }
 
             // A weaker event never cuts a stronger rumble that is still running.
-            if (_rumberAmount < amt)
+            if (_rumbleAmount < amt)
             {
-                _rumberAmount = amt;
+                _rumbleAmount = amt;
             }
-            GamePad.SetVibration(0, _rumberAmount, _rumberAmount);
+            GamePad.SetVibration(0, _rumbleAmount, _rumbleAmount);
         }
 
         public void Handle(Messages.PlayerDiedMessage message)
