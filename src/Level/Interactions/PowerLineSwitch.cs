@@ -164,13 +164,13 @@ namespace Assets.Scripts.Level.Interactions
                     if (currentLength >= Length)
                     {
                         float fractionOfSegment = (Length - previousLength) / subLength;
-                        Vector3 tacken = Vector3.MoveTowards(_points[i - 1], _points[i],
+                        Vector3 cutPoint = Vector3.MoveTowards(_points[i - 1], _points[i],
                             subLength * fractionOfSegment);
 
                         // Every later point is stacked on the cut point so the strip stops there.
                         for (int j = i; j < _points.Length; j++)
                         {
-                            _points[j] = tacken;
+                            _points[j] = cutPoint;
                         }
 
                         break;
