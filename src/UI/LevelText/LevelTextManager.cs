@@ -41,7 +41,7 @@ namespace Assets.Scripts.UI.LevelText
             if (!_isVisible)
                 return;
 
-            var horr = Input.GetAxisRaw("Horizontal");
+            var horizontal = Input.GetAxisRaw("Horizontal");
 
             // Paging past the last page (index == Count) ends the sequence before any further
             // input is read.
@@ -51,7 +51,7 @@ namespace Assets.Scripts.UI.LevelText
                 return;
             }
 
-            if (Input.GetButtonDown("Submit") || horr > 0)
+            if (Input.GetButtonDown("Submit") || horizontal > 0)
             {
                 if(_canPress)
                 {
@@ -59,7 +59,7 @@ namespace Assets.Scripts.UI.LevelText
                     _canPress = false;
                 }
             }
-            else if (Input.GetButtonDown("Restart") || horr < 0)
+            else if (Input.GetButtonDown("Restart") || horizontal < 0)
             {
                 if(_canPress)
                 {
