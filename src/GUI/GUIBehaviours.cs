@@ -25,7 +25,7 @@ namespace Assets.Scripts.GUI
         private bool _isFadingIn;
         private bool _isFadingOut;
         private System.Action _callback;
-        private bool _destoryAfterFading;
+        private bool _destroyAfterFading;
 
         private void Awake()
         {
@@ -86,7 +86,7 @@ namespace Assets.Scripts.GUI
             _isFadingIn = false;
             _isFadingOut = true;
             _callback = callback;
-            _destoryAfterFading = destroyAfterFading;
+            _destroyAfterFading = destroyAfterFading;
         }
 
         private void Update()
@@ -114,7 +114,7 @@ namespace Assets.Scripts.GUI
                         _callback();
                     // The fade-out flag is never cleared, so with destroyAfterFading false the
                     // callback runs again every frame until another FadeIn or FadeOut replaces it.
-                    if (_destoryAfterFading)
+                    if (_destroyAfterFading)
                     {
                         Destroy(gameObject);
                     }
@@ -399,10 +399,10 @@ namespace Assets.Scripts.GUI
         {
             // Only buttons found at load time react; hover messages from buttons anywhere else are
             // ignored.
-            UnityEngine.UI.Button seletedButton = _buttons.FirstOrDefault(x => x == message.Button);
-            if (seletedButton != null)
+            UnityEngine.UI.Button selectedButton = _buttons.FirstOrDefault(x => x == message.Button);
+            if (selectedButton != null)
             {
-                this.CenterOnItem(seletedButton.GetComponent<UnityEngine.RectTransform>());
+                this.CenterOnItem(selectedButton.GetComponent<UnityEngine.RectTransform>());
             }
         }
 

@@ -11,9 +11,9 @@ namespace Assets.Scripts.Models
     {
         public List<CapturedInput> Keyframes;
 
-        public Timeline(Vector2 spawnPositon)
+        public Timeline(Vector2 spawnPosition)
         {
-            Keyframes = new List<CapturedInput> { new CapturedInput(0, Vector2.zero, spawnPositon) };
+            Keyframes = new List<CapturedInput> { new CapturedInput(0, Vector2.zero, spawnPosition) };
         }
 
         public void AddKeyframe(float time, Vector2 velocity, Vector2 position)
