@@ -97,7 +97,7 @@ namespace Assets.Scripts.Level
                 }
             }
 
-            var player = _player != null ? _player.transform.position : Vector3.zero;
+            var playerPosition = _player != null ? _player.transform.position : Vector3.zero;
             var pressedColliders = Button._colliders;
 
             // The closer the clone is vertically to the redirector, the more the end song opens
@@ -144,18 +144,18 @@ namespace Assets.Scripts.Level
             if (State == FinalLevelPlayerState.MovingTowardsBottomDoor)
             {
                 var targetX = -2.25f;
-                if (player.x > targetX)
+                if (playerPosition.x > targetX)
                 {
                     _playerMovement.Move(Vector2.left);
                 }
-                else if (player.x < targetX)
+                else if (playerPosition.x < targetX)
                 {
                     _playerMovement.Move(Vector2.right);
                 }
 
                 // The 0.05 tolerance stops the player from jittering left and right around the
                 // target x.
-                if (Mathf.Abs(player.x - targetX) < 0.05f)
+                if (Mathf.Abs(playerPosition.x - targetX) < 0.05f)
                 {
                     State = FinalLevelPlayerState.MovingTowardsLevelCenter;
                 }
@@ -163,7 +163,7 @@ namespace Assets.Scripts.Level
 
             if (State == FinalLevelPlayerState.MovingTowardsLevelCenter)
             {
-                if (player.y < 0)
+                if (playerPosition.y < 0)
                 {
                     _playerMovement.Move(Vector2.up);
                 }

@@ -86,11 +86,11 @@ namespace Assets.Scripts.UI.MainMenu
 
             // Navigation is a struct, so the copy is edited and then assigned back. Changing it in
             // place would have no effect.
-            var playerButton = _playerStats.GetComponentInChildren<Button>().navigation;
-            playerButton.selectOnLeft = levelButtons.Last().GetComponentInChildren<Button>();
-            playerButton.selectOnUp = GetComponent<Button>();
-            playerButton.selectOnDown = GetComponent<Button>();
-            _playerStats.GetComponentInChildren<Button>().navigation = playerButton;
+            var playerNavigation = _playerStats.GetComponentInChildren<Button>().navigation;
+            playerNavigation.selectOnLeft = levelButtons.Last().GetComponentInChildren<Button>();
+            playerNavigation.selectOnUp = GetComponent<Button>();
+            playerNavigation.selectOnDown = GetComponent<Button>();
+            _playerStats.GetComponentInChildren<Button>().navigation = playerNavigation;
         }
 
         private void UpdateBackButton(List<LoadLevelButton> levelButtons)
