@@ -116,14 +116,16 @@ namespace Assets.Scripts.Level.Interactions
         /// </summary>
         private void CalculateMaxLength()
         {
-            if (!_lr.useWorldSpace)
-            {
-                _points = _points.Select(x => _lr.transform.TransformPoint(x)).ToArray();
-            }
+            _points = ToWorldSpace(_points);
             for (int i = 0; i < _points.Length - 1; i++)
             {
                 _maxLength += Vector3.Distance(_points[i], _points[i + 1]);
             }
+        }
+
+        private Vector3[] ToWorldSpace(Vector3[] points)
+        {
+            return _lr.useWorldSpace ? points : points.Select(x => _lr.transform.TransformPoint(x)).ToArray();
         }
 
         private void SetPowerLineLength()
@@ -132,10 +134,7 @@ namespace Assets.Scripts.Level.Interactions
             // turned into world space because the strip draws in world space.
             _points = new Vector3[_lr.positionCount];
             _lr.GetPositions(_points);
-            if (!_lr.useWorldSpace)
-            {
-                _points = _points.Select(x => _lr.transform.TransformPoint(x)).ToArray();
-            }
+            _points = ToWorldSpace(_points);
 
             float currentLength = 0;
             // Visible length in proportion to power; for example, a 10 unit line at power .25 of
